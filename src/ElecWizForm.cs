@@ -4,9 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
-using Belnelia.ApedGateway;
-using Belnelia.ApedGateway.Edit;
-using Belnelia.ApedGateway.Couple;
 
 namespace BelneLia.APED.Controls64
 {
@@ -18,8 +15,8 @@ namespace BelneLia.APED.Controls64
 		private System.ComponentModel.Container components = null;
 		private Hashtable my_dbase_dbank_tbl;
         private Hashtable my_comps_from_all_db_tbl;
-		private Belnelia.ApedGateway.IIdentifier myIdentifier;
-		private Belnelia.ApedGateway.IDatabase myDatabase;
+		private BelneLia.APED.IIdentifier myIdentifier;
+		private BelneLia.APED.IDatabase myDatabase;
 
 		/// <summary>
 		/// The char* parameters carry ANSI strings from StringToHGlobalAnsi: single-byte and
@@ -270,10 +267,10 @@ namespace BelneLia.APED.Controls64
 			{
 				// Every database key here must also be a key of my_comps_from_all_db_tbl, or
 				// db_comp_tbl is null and the loop throws.
-				foreach (Belnelia.ApedGateway.IDatabase db in this.my_dbase_dbank_tbl.Keys)                                              
+				foreach (BelneLia.APED.IDatabase db in this.my_dbase_dbank_tbl.Keys)                                              
 				{
                     Hashtable db_comp_tbl = (Hashtable)my_comps_from_all_db_tbl[db];
-                    foreach (Belnelia.ApedGateway.IEngineCompound en_comp in db_comp_tbl.Values)
+                    foreach (BelneLia.APED.IEngineCompound en_comp in db_comp_tbl.Values)
                     {
                         // Aliases are deduplicated across all databases; the first database
                         // enumerated that holds an alias supplies its compound.
@@ -282,7 +279,7 @@ namespace BelneLia.APED.Controls64
                             CompoundObject cobj = new CompoundObject(en_comp.CompoundIndex, en_comp.CompoundName,
                                 en_comp.CompoundAlias, "",
                                 "", myIdentifier,
-                                Belnelia.ApedGateway.CompoundType.Pure, Belnelia.ApedGateway.InteractionType.None, false);
+                                BelneLia.APED.CompoundType.Pure, BelneLia.APED.InteractionType.None, false);
                             globalCompoundList.Add(cobj);
                             uniqueCompList.Add(en_comp.CompoundAlias, en_comp.CompoundAlias);
                         }                        

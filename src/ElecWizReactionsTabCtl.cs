@@ -287,7 +287,7 @@ namespace BelneLia.APED.Controls64
 			{
 				// The identifier is fetched only on the first call and kept across later database
 				// changes. myCompoundManager must be set by then, or this throws.
-				myCompoundManager.GetIdentifier("NAME", out myIdentifier);
+				myCompoundManager.GetIdentifier("NAME", ref myIdentifier);
 			}
 		}
 

@@ -4,8 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Resources;
 using System.Windows.Forms;
-using ASPEN;
-using BelneLia.APED.ApedCommon64;
 
 namespace BelneLia.APED.Controls64
 {

@@ -1,6 +1,3 @@
-using Belnelia.ApedGateway;
-using Belnelia.ApedGateway.Couple;
-
 namespace BelneLia.APED.Controls64
 {
 	/// <summary>
