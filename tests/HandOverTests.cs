@@ -15,12 +15,13 @@ namespace BelneLia.APED.Controls64.Tests
 				WizardHost.GetReactions(form, "APED.ELECINORG");
 				WizardHost.Click(form, "okButton");
 			});
-			Assert.Equal(new[] { "CL-", "H3O+", "HS-", "NH4+", "NH4CL", "OH-", "S--" }, host.Compounds.Cast<string>().OrderBy(c => c));
+			Assert.Equal(new[] { "CL-", "H3O+", "HS-", "NH4+", "NH4CL", "NH4HS", "OH-", "S--" }, host.Compounds.Cast<string>().OrderBy(c => c));
 			Assert.Equal(new[] { "H2S", "H3N", "HCL" }, host.Gases.Cast<string>().OrderBy(g => g));
 			Assert.Equal(new[]
 			{
 				"DISS MOLAL: -1 HCL -1 H2O 1 H3O+ 1 CL-; none",
 				"SALT MOLAL: -1 NH4CL 1 NH4+ 1 CL-; 66.2 -5765 -9.8 0",
+				"SALT MOLAL: -1 NH4HS 1 NH4+ 1 HS-; 35.1 -2870 0 0",
 				"STOIC MOLAL: -1 H2S -1 H2O 1 HS- 1 H3O+; 214.582 -12995.4 0 0",
 				"STOIC MOLAL: -1 H3N -1 H2O 1 NH4+ 1 OH-; -1.257 -3335.7 1.497 -0.0370566",
 				"STOIC MOLAL: -1 HS- -1 H2O 1 S-- 1 H3O+; -32 0 0 0",
