@@ -286,8 +286,6 @@ namespace BelneLia.APED
   /// <summary>An identifier type.</summary>
   internal class Identifier : IIdentifier
   {
-    /// <summary>The identifier's type, such as ALIAS.</summary>
-    internal string myType;
   }
 
   /// <summary>A compound read from the configuration file.</summary>
@@ -343,16 +341,10 @@ namespace BelneLia.APED
 
     public void GetIdentifier(string identifierType, ref IIdentifier identifier)
     {
-      identifier = null;
-      if (identifierType == "ALIAS" || identifierType == "NAME")
-      {
-        Identifier found = new Identifier();
-        found.myType = identifierType;
-        identifier = found;
-      }
+      identifier = identifierType == "ALIAS" || identifierType == "NAME" ? new Identifier() : null;
     }
 
-    /// <remarks>The stand-in creates no compounds and reports no errors, so both flags are not read.</remarks>
+    /// <remarks>The stand-in searches its own database and creates no compounds, so the alias and both flags are not read.</remarks>
     public void OptimizedFind(Hashtable identifierToIdent, string databaseAlias, ref Hashtable cidTable, ref Hashtable identTable, int createFlag, int errorFlag)
     {
       cidTable = new Hashtable();
