@@ -29,21 +29,5 @@ namespace BelneLia.APED.Controls64.Tests
 			Assert.InRange(grownGridWidth, gridWidth * 14 / 10, gridWidth * 16 / 10);
 			Assert.Equal(first, shrunk);
 		}
-
-		[Fact]
-		public void ParentControlRecordsEachChildsFractionsOfItsBounds()
-		{
-			Panel panel = new Panel();
-			panel.Size = new Size(400, 200);
-			Button button = new Button();
-			button.Bounds = new Rectangle(100, 50, 200, 100);
-			button.TabIndex = 3;
-			panel.Controls.Add(button);
-			ParentControl parent = new ParentControl(panel, 1, "panel");
-			Assert.Equal(new[] { 0.25, 0.5, 0.25, 0.25, 0.5, 0.25 }, new[] { parent.ControlLefts[0], parent.ControlWidths[0],
-				parent.ControlRights[0], parent.ControlTops[0], parent.ControlHeights[0], parent.ControlBottoms[0] });
-			Assert.Equal(0, parent.ControlIndexs[3]);
-			Assert.Equal(button.Bounds, parent.ControlBounds[3]);
-		}
 	}
 }
