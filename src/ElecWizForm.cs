@@ -403,6 +403,7 @@ namespace BelneLia.APED.Controls64
                     {
                         // The host receives a null pointer for the constants whenever the reaction
                         // has none.
+                        Marshal.FreeHGlobal((IntPtr)((void*)eqArray));
                         eqArray = null;
                     }
                     else
@@ -434,6 +435,10 @@ namespace BelneLia.APED.Controls64
                     Marshal.FreeHGlobal((IntPtr)((void*)basis));
                     Marshal.FreeHGlobal((IntPtr)((void*)eqArray));
                     Marshal.FreeHGlobal((IntPtr)((void*)coefArray));
+                    for (int j = 0; j < synList_size; j++)
+                    {
+                        Marshal.FreeHGlobal((IntPtr)((void*)chStr_ptrArray[j]));
+                    }
                     Marshal.FreeHGlobal((IntPtr)((void*)chStr_ptrArray));
                     Marshal.FreeHGlobal((IntPtr)((void*)synList_size_ptr));
                 }

@@ -152,9 +152,12 @@ namespace BelneLia.APED.Controls64
             continue;
           }
 
-          // Null if the database reported no databanks at initialization; FindDatabank would then
-          // throw on the null collection.
+          // Null if the database reported no databanks at initialization; such an entry is skipped.
           IDatabankCollection currentDatabankCollection = (IDatabankCollection) this.db_dbank_HT[currentDatabase];
+          if (currentDatabankCollection == null)
+          {
+            continue;
+          }
 
           // A name that matches no databank is dropped silently, with no error sent back to the
           // caller.
@@ -246,6 +249,7 @@ namespace BelneLia.APED.Controls64
         // Modal; this method does not return until the user closes the wizard.
         ElecWizForm debugForm = new ElecWizForm(dbank_dbName_HT, id_CID_HT, idTypeString, new IntPtr(callbackFnPtr), new IntPtr(rxnDetailsFnPtr), new IntPtr(henryCompFnPtr));
         debugForm.ShowDialog();
+        debugForm.Dispose();
       }
       catch (Exception ex)
       {

@@ -336,7 +336,8 @@ namespace BelneLia.APED
     {
       DatabankCollection collection = new DatabankCollection();
       collection.myDatabanks = this.myDatabanks;
-      databanks = collection;
+      // A database with no databanks hands back no collection.
+      databanks = this.myDatabanks.Count == 0 ? null : collection;
     }
 
     public void GetIdentifier(string identifierType, ref IIdentifier identifier)

@@ -27,10 +27,10 @@ namespace BelneLia.APED.Controls64.Tests
 		}
 
 		[Fact]
-		public void LaunchMatchesDatabanksIgnoringCaseAndSkipsUnknownOnesAndRepeatedCompounds()
+		public void LaunchMatchesDatabanksIgnoringCaseAndSkipsUnknownOnesEmptyDatabasesAndRepeatedCompounds()
 		{
 			string[] compounds = null, databanks = null;
-			new WizardHost().Launch("APED.elecpure APED NOSUCH.BANK APED.NOSUCH", "H2O NACL H2O KCL", form =>
+			new WizardHost().Launch("APED.elecpure APED NOSUCH.BANK APED.NOSUCH PROPS.ELECPURE", "H2O NACL H2O KCL", form =>
 			{
 				compounds = Items(form, "listBoxCompounds");
 				databanks = Items(form, "listBoxDatabanks");
