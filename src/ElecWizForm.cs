@@ -43,12 +43,12 @@ namespace BelneLia.APED.Controls64
 			if(this.Controls != null && this.Controls.Count > 0)
 			{
 
-				foreach(Control awkwardthingy in this.Controls)
+				foreach(Control childControl in this.Controls)
 				{
-					IChildControl p = new ChildControl(this, awkwardthingy);
+					IChildControl p = new ChildControl(this, childControl);
 					// Keyed by control name; SortedList.Add throws if two child controls share a
 					// name.
-					m_Controls.Add(awkwardthingy.Name, p);
+					m_Controls.Add(childControl.Name, p);
 				}
 			}
 			this.Refresh();
@@ -88,10 +88,10 @@ namespace BelneLia.APED.Controls64
 			if(this.Controls != null && this.Controls.Count > 0)
 			{
 
-				foreach(Control awkwardthingy in this.Controls)
+				foreach(Control childControl in this.Controls)
 				{
-					IChildControl p = new ChildControl(this, awkwardthingy);
-					m_Controls.Add(awkwardthingy.Name, p);
+					IChildControl p = new ChildControl(this, childControl);
+					m_Controls.Add(childControl.Name, p);
 				}
 			}
 			this.Refresh();
@@ -294,9 +294,9 @@ namespace BelneLia.APED.Controls64
             }
 			// Each value of my_dbase_dbank_tbl must be an ArrayList; these lists form the local
 			// compound list.
-			foreach (ArrayList thinking in this.my_dbase_dbank_tbl.Values)
+			foreach (ArrayList dbankList in this.my_dbase_dbank_tbl.Values)
 			{
-				localCompoundList.AddRange(thinking);
+				localCompoundList.AddRange(dbankList);
 			}
 
 

@@ -403,19 +403,19 @@ namespace BelneLia.APED.Controls64
 			{
 
 							
-				double name;
+				double coeff;
 				// Left-side coefficients are negated for display. A coefficient of 1 prints the
 				// name alone, and 0 prints no name.
-				name=-1*(double)compCoeffsNeg[j];
+				coeff=-1*(double)compCoeffsNeg[j];
 
 				if (j==compNameNeg.Count-1)
 				{
-					if (name!=0)
+					if (coeff!=0)
 					{
-						if (name==1)
+						if (coeff==1)
 							compNames+=compNameNeg[j];
 						else
-							compNames=compNames+name.ToString()+" "+compNameNeg[j];
+							compNames=compNames+coeff.ToString()+" "+compNameNeg[j];
 					}
 
 					// For SALT reactions every left-side species except water (compared
@@ -426,19 +426,19 @@ namespace BelneLia.APED.Controls64
 				}
 				else
 				{
-					if (name!=0)
+					if (coeff!=0)
 					{
-						if (name==1)
+						if (coeff==1)
 							compNames+=compNameNeg[j];
 						else
-							compNames=compNames+name.ToString()+" "+compNameNeg[j];
+							compNames=compNames+coeff.ToString()+" "+compNameNeg[j];
 					}
 			
 
 					if (rObj.Type=="SALT")
 						if (compNameNeg[j].ToString().ToLowerInvariant().CompareTo("h2o")!=0) 
 							compNames+="(S)";
-					if (name!=0)
+					if (coeff!=0)
 					{
 						// The " + " is left out before the last left-side term when that term's
 						// coefficient is zero, so the side does not end in a trailing plus.

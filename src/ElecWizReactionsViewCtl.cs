@@ -515,15 +515,15 @@ namespace BelneLia.APED.Controls64
 					}
 				}
 
-                int numberOint = -1;
+                int prevCompCount = -1;
                 IReaction waterDiss = null;
                 // The search repeats until a pass adds no new species. Each accepted reaction
                 // feeds its species back into compList, so the next query can find reactions of
                 // those species. For example, a pass that brings in an ion allows the next pass to
                 // find that ion's own reactions.
-                while (compList.Count != numberOint)
+                while (compList.Count != prevCompCount)
                 {
-                    numberOint = compList.Count;
+                    prevCompCount = compList.Count;
                     myReactionManager = TabControl.ReactionManager;
                     ICollection reactions = null;
                     myReactionManager.GetCompoundsReactions(compList, "ALIAS", compListNames, ref reactions);

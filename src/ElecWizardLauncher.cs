@@ -247,9 +247,9 @@ namespace BelneLia.APED.Controls64
         }
 
         // Modal; this method does not return until the user closes the wizard.
-        ElecWizForm debugForm = new ElecWizForm(dbank_dbName_HT, id_CID_HT, idTypeString, new IntPtr(callbackFnPtr), new IntPtr(rxnDetailsFnPtr), new IntPtr(henryCompFnPtr));
-        debugForm.ShowDialog();
-        debugForm.Dispose();
+        ElecWizForm wizardForm = new ElecWizForm(dbank_dbName_HT, id_CID_HT, idTypeString, new IntPtr(callbackFnPtr), new IntPtr(rxnDetailsFnPtr), new IntPtr(henryCompFnPtr));
+        wizardForm.ShowDialog();
+        wizardForm.Dispose();
       }
       catch (Exception ex)
       {
