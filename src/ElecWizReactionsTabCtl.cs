@@ -579,7 +579,7 @@ namespace BelneLia.APED.Controls64
         }
 
         /// <summary>
-        /// Retuts theg generated compounds
+        /// Returns the generated compounds
         /// </summary>
         /// <returns></returns>
         public System.Collections.ArrayList GetGeneratedCompList() 
@@ -589,7 +589,7 @@ namespace BelneLia.APED.Controls64
 
 
         /// <summary>
-        /// Retuts theg generated compounds
+        /// Returns the generated compounds, including the existing ones
         /// </summary>
         /// <returns></returns>
         public System.Collections.ArrayList GetGeneratedCompListIncludingExistingCompounds()
@@ -598,7 +598,7 @@ namespace BelneLia.APED.Controls64
         }
 
         /// <summary>
-        /// Retuts theg generated reactions
+        /// Returns the generated reactions
         /// </summary>
         /// <returns></returns>
         public System.Collections.ArrayList GetGeneratedRxnList()
