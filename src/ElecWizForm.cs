@@ -199,10 +199,10 @@ namespace BelneLia.APED.Controls64
 					Control ctrl = p.Child;
 					// X, Y, W and H are fractions of the client size, truncated by the cast; X =
 					// 0.5 at width 600 gives 300.
-					int x_val = (int) (p.X * (double)width);
-					int y_val = (int) (p.Y * (double)height);
-					int w_val = (int) (p.W * (double)width);
-					int h_val = (int) (p.H * (double)height);
+					int x_val = (int) (p.X * width);
+					int y_val = (int) (p.Y * height);
+					int w_val = (int) (p.W * width);
+					int h_val = (int) (p.H * height);
 					ctrl.SetBounds(x_val, y_val, w_val, h_val);
 				}
 			}
@@ -363,18 +363,18 @@ namespace BelneLia.APED.Controls64
             {
                 for (int i = 0; i < generatedCompList.Count; i++)
                 {
-                    char* charTempStr = (char*)(void*)Marshal.StringToHGlobalAnsi((string)generatedCompList[i]);
+                    char* charTempStr = (char*)Marshal.StringToHGlobalAnsi((string)generatedCompList[i]);
                     this.hysysCallBackFn(charTempStr);
-                    Marshal.FreeHGlobal((IntPtr)((void*)charTempStr));
+                    Marshal.FreeHGlobal((IntPtr)charTempStr);
                 }
             }
 
             // first send pre-defined henry components
             foreach (DictionaryEntry de in henryCompList)
             {
-                char* compName = (char*)(void*)Marshal.StringToHGlobalAnsi((string)de.Key);
+                char* compName = (char*)Marshal.StringToHGlobalAnsi((string)de.Key);
                 this.get_henry_componentlist_callback(compName);
-                Marshal.FreeHGlobal((IntPtr)((void*)compName));
+                Marshal.FreeHGlobal((IntPtr)compName);
             }
 
             if (generatedRxnList != null)
@@ -387,23 +387,23 @@ namespace BelneLia.APED.Controls64
                     int eqConst_size = rxnobj.EqConsts.Count;
                     
                     int coef_size = rxnobj.Coefficients.Count;
-                    double* eqArray = (double*)(void*)Marshal.AllocHGlobal(eqConst_size * sizeof(double));
-                    double* coefArray = (double*)(void*)Marshal.AllocHGlobal(coef_size * sizeof(double));
+                    double* eqArray = (double*)Marshal.AllocHGlobal(eqConst_size * sizeof(double));
+                    double* coefArray = (double*)Marshal.AllocHGlobal(coef_size * sizeof(double));
                     // Sized in bytes with a floor of 200; three synonyms on 64-bit need 24 bytes,
                     // so 200 are allocated.
-                    char** chStr_ptrArray = (char**)(void*)Marshal.AllocHGlobal(Math.Max(200, synList_size * sizeof(char*)));
-                    int* synList_size_ptr = (int*)(void*)Marshal.AllocHGlobal(sizeof(int));
+                    char** chStr_ptrArray = (char**)Marshal.AllocHGlobal(Math.Max(200, synList_size * sizeof(char*)));
+                    int* synList_size_ptr = (int*)Marshal.AllocHGlobal(sizeof(int));
                     *synList_size_ptr = synList_size;
 
-                    char* type = (char*)(void*)Marshal.StringToHGlobalAnsi(rxnobj.Type);
-                    char* basis = (char*)(void*)Marshal.StringToHGlobalAnsi(rxnobj.Basis);
+                    char* type = (char*)Marshal.StringToHGlobalAnsi(rxnobj.Type);
+                    char* basis = (char*)Marshal.StringToHGlobalAnsi(rxnobj.Basis);
 
                     // handling the case where the history table does not output eqConstants.
                     if (eqConst_size == 0)
                     {
                         // The host receives a null pointer for the constants whenever the reaction
                         // has none.
-                        Marshal.FreeHGlobal((IntPtr)((void*)eqArray));
+                        Marshal.FreeHGlobal((IntPtr)eqArray);
                         eqArray = null;
                     }
                     else
@@ -412,35 +412,33 @@ namespace BelneLia.APED.Controls64
                         {
                             // Unboxing requires each entry to be a boxed double; a boxed int
                             // throws InvalidCastException.
-                            double eqConstant = (double)(rxnobj.EqConsts[ii]);
-                            eqArray[ii] = eqConstant;
+                            eqArray[ii] = (double)rxnobj.EqConsts[ii];
                         }
                     }
 
                     for (int ii = 0; ii < coef_size; ii++)
                     {
-                        double coef = (double)(rxnobj.Coefficients[ii]);
-                        coefArray[ii] = coef;
+                        coefArray[ii] = (double)rxnobj.Coefficients[ii];
                     }
 
                     for (int j = 0; j < synList_size; j++)
                     {
-                        chStr_ptrArray[j] = (char*)(void*)Marshal.StringToHGlobalAnsi((string)rxnobj.Synonyms[j]);
+                        chStr_ptrArray[j] = (char*)Marshal.StringToHGlobalAnsi((string)rxnobj.Synonyms[j]);
                     }
 
                     // send rxn info to hysys
                     this.get_rxn_details_callback(type, basis, synList_size_ptr, chStr_ptrArray, coefArray, eqArray);
 
-                    Marshal.FreeHGlobal((IntPtr)((void*)type));
-                    Marshal.FreeHGlobal((IntPtr)((void*)basis));
-                    Marshal.FreeHGlobal((IntPtr)((void*)eqArray));
-                    Marshal.FreeHGlobal((IntPtr)((void*)coefArray));
+                    Marshal.FreeHGlobal((IntPtr)type);
+                    Marshal.FreeHGlobal((IntPtr)basis);
+                    Marshal.FreeHGlobal((IntPtr)eqArray);
+                    Marshal.FreeHGlobal((IntPtr)coefArray);
                     for (int j = 0; j < synList_size; j++)
                     {
-                        Marshal.FreeHGlobal((IntPtr)((void*)chStr_ptrArray[j]));
+                        Marshal.FreeHGlobal((IntPtr)chStr_ptrArray[j]);
                     }
-                    Marshal.FreeHGlobal((IntPtr)((void*)chStr_ptrArray));
-                    Marshal.FreeHGlobal((IntPtr)((void*)synList_size_ptr));
+                    Marshal.FreeHGlobal((IntPtr)chStr_ptrArray);
+                    Marshal.FreeHGlobal((IntPtr)synList_size_ptr);
                 }
             }
         }
