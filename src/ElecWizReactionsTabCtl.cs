@@ -22,7 +22,6 @@ namespace BelneLia.APED.Controls64
 		private BelneLia.APED.IPropertyManager myPropertyManager;
 		private BelneLia.APED.IPropertyValueManager myPropertyValueManager;
 		private BelneLia.APED.IIdentifier myIdentifier;
-		private System.Collections.ArrayList myApedDatabanks;
 		System.Collections.ICollection myWorkingICompounds = null;
 		private BelneLia.APED.IReactionManager myReactionManager;
 
@@ -301,10 +300,6 @@ namespace BelneLia.APED.Controls64
 		[System.Security.Permissions.StrongNameIdentityPermission(System.Security.Permissions.SecurityAction.Assert, PublicKey="00240000048000009400000006020000002400005253413100040000010001006f3ee58866ffab8eb756cb2b21145fe5681c6e596dd1b677cce9b7231737c78ed675cedde2d76ebb8cf3d768d60fee51cdcaf996c115041eac4b7e4e6645d7479f9ff849317ccaefd44cb2756922a463e07e90bb02a3fe56077445bb2bdcb3d2461c79bd13909210548ea3424909f9c118cd6aabee1a3463cec5faba821540af")]
 		public void SetWorkingCompounds(ICollection workingICompoundList, ICollection workingIDatabankList)
 		{
-			ArrayList				searchResults		= new ArrayList();
-			SortedList				searchBanks			= new SortedList();
-			ArrayList				allDAComplimentList = new ArrayList();
-			SortedList				allDACompliments	= new SortedList();
 			ArrayList				banks				= new ArrayList();
 			SortedList				banksBanks			= new SortedList();
 
@@ -315,8 +310,6 @@ namespace BelneLia.APED.Controls64
 			if (idx == 0 || idx == 1)
 			{
 				myWorkingICompounds = workingICompoundList;
-				System.Collections.ArrayList	compoundNames				= new ArrayList();
-				System.Collections.ICollection	properties					= null;
 				System.Collections.ArrayList	compoundIds					= new System.Collections.ArrayList();
 				System.Collections.ArrayList	compoundTraceNames			= new System.Collections.ArrayList();
 				SortedList						allICompoundTrace			= new SortedList();

@@ -31,7 +31,6 @@ namespace BelneLia.APED.Controls64
 		private SortedList myWorkingIDatabanks;
 		private SortedList myWorkingIReactions;
 		private IReactionManager myReactionManager;
-		private IDatabank myDatabank;
         private Hashtable mySelectedCompoundHT = new Hashtable();
         private Hashtable mySelectedDatabankHT = new Hashtable();
         private ArrayList rxnsBeingShown = new ArrayList();
@@ -45,7 +44,6 @@ namespace BelneLia.APED.Controls64
                 private Button button_unselectall;
         private Button button_selectall;
         // for Resizing //
-        private double[] controlBottoms3;
         private SortedList m_Controls = new SortedList();
         /// <summary>
         /// This walks four levels of nested controls and keys each one by its Name. SortedList.Add
@@ -446,7 +444,6 @@ namespace BelneLia.APED.Controls64
 		/// </summary>
 		public void FindElectrolyicRxns() 
 		{
-			IIdentifier databank = null;
             if (listBoxCompounds.SelectedIndex != -1)
             {
                 Array comps = null;
@@ -1102,8 +1099,6 @@ namespace BelneLia.APED.Controls64
                     gridControl1[(uint)(rowIndex + 1), 1].Style.Value = "1";
                     gridControl1.SetRowHeight(1, (uint)numKeys, 18);
 
-					ArrayList altIds = rn.Synonyms;
-					ArrayList altCoefs = rn.Coefficients;
 					ArrayList eqconsts = rn.EqConsts;
                     gridControl1[(uint)(rowIndex + 1), 2].Style.Value = TabControl.GetReactionEquation(rn);
 
