@@ -494,8 +494,8 @@ namespace BelneLia.APED.Controls64
                     compList.Add("H2O");
                 }
                 Array dbs = null;
-                ArrayList compListNames = null;
-                compListNames = new ArrayList();
+                ArrayList databankNames = null;
+                databankNames = new ArrayList();
                 dbs = Array.CreateInstance(typeof(string), listBoxDatabanks.SelectedItems.Count);
                 listBoxDatabanks.SelectedItems.CopyTo(dbs, 0);
 
@@ -508,7 +508,7 @@ namespace BelneLia.APED.Controls64
 					string []str = item.Split(sep);
 
 					if ((str != null) && (str.Length == 2)) {
-						compListNames.Add(str[1]);
+						databankNames.Add(str[1]);
 					}
 				}
 
@@ -523,7 +523,7 @@ namespace BelneLia.APED.Controls64
                     prevCompCount = compList.Count;
                     myReactionManager = TabControl.ReactionManager;
                     ICollection reactions = null;
-                    myReactionManager.GetCompoundsReactions(compList, "ALIAS", compListNames, ref reactions);
+                    myReactionManager.GetCompoundsReactions(compList, "ALIAS", databankNames, ref reactions);
   
                     // convert to array list for help when debugging
                     ArrayList rxns = new ArrayList();
@@ -712,7 +712,7 @@ namespace BelneLia.APED.Controls64
 					listBoxCompounds.SelectedItems.CopyTo(comps, 0);
 				}
 
-				ArrayList compListNames = new ArrayList();
+				ArrayList databankNames = new ArrayList();
 				Array dbs = null;
 				dbs = Array.CreateInstance(typeof(string), listBoxDatabanks.SelectedItems.Count);
 				listBoxDatabanks.SelectedItems.CopyTo(dbs, 0);
@@ -724,7 +724,7 @@ namespace BelneLia.APED.Controls64
 					string []str = item.Split(sep);
 
 					if ((str != null) && (str.Length == 2)) {
-						compListNames.Add(str[1]);
+						databankNames.Add(str[1]);
 					}
 				}
 
@@ -747,7 +747,7 @@ namespace BelneLia.APED.Controls64
                     ICollection reactions = null;
                     // This query uses compound ids under the "CompoundIndex" key, while
                     // FindElectrolyicRxns queries names under "ALIAS".
-                    myReactionManager.GetCompoundsReactions(compoundIdList, "CompoundIndex", compListNames, ref reactions);
+                    myReactionManager.GetCompoundsReactions(compoundIdList, "CompoundIndex", databankNames, ref reactions);
   
                     // convert to array list for help when debugging
                     ArrayList rxns = new ArrayList();
@@ -1001,7 +1001,7 @@ namespace BelneLia.APED.Controls64
                                 gridControl1.Param.NumberedColHeaders = false;
                                 gridControl1.Param.NumberedRowHeaders = false;
                                 SetColumnWidths();
-                int countNo = 0;
+                int hiddenCount = 0;
                 numKeys = myWorkingIReactions.Count;
                 if (!checkBox_saltformation.Checked)
                 {
@@ -1010,7 +1010,7 @@ namespace BelneLia.APED.Controls64
                         ReactionObject rn = (ReactionObject)myWorkingIReactions.GetByIndex(i);
                         if (rn.Type.ToLowerInvariant().CompareTo("salt") == 0)
                         {
-                            countNo++;
+                            hiddenCount++;
                         }
                         else if (rn.Type.ToLowerInvariant().CompareTo("diss") == 0)
                         {
@@ -1018,16 +1018,16 @@ namespace BelneLia.APED.Controls64
                             {
                                 if ((double)rn.Coefficients[j] < 0.0 && !listBoxCompounds.Items.Contains(rn.Synonyms[j]))
                                 {
-                                    countNo++;
+                                    hiddenCount++;
                                     break;
                                 }
                             }
                         }
 
                     }
-                    numKeys = myWorkingIReactions.Count - countNo;
+                    numKeys = myWorkingIReactions.Count - hiddenCount;
                 }
-                int numKeys1 = 0;
+                int iceCount = 0;
                 if (!checkBox_iceformation.Checked)
                 {
                     for (int i = 0; i < myWorkingIReactions.Count; i++)
@@ -1035,10 +1035,10 @@ namespace BelneLia.APED.Controls64
                         ReactionObject rn = (ReactionObject)myWorkingIReactions.GetByIndex(i);
                         if (rn.Type.ToLowerInvariant().CompareTo("ice") == 0)
                         {
-                            numKeys1++;
+                            iceCount++;
                         }
                     }
-                    numKeys = numKeys - numKeys1;
+                    numKeys = numKeys - iceCount;
                 }
 
                 gridControl1.RowCount = (uint)numKeys;

@@ -123,9 +123,9 @@ namespace BelneLia.APED.Controls64
       {
         // SortedList.Add throws ArgumentException if two children share a TabIndex, so each child
         // of this parent needs a distinct TabIndex.
-        int key1 = control.TabIndex;
-        this.myControlIndexs.Add(key1, index);
-        this.myControlBounds.Add(key1, control.Bounds);
+        int tabIndex = control.TabIndex;
+        this.myControlIndexs.Add(tabIndex, index);
+        this.myControlBounds.Add(tabIndex, control.Bounds);
         // Example: parent width 400, child Left 100 and Width 200 gives left 0.25, width 0.5,
         // right 0.25; the three always sum to 1.
         this.myControlLefts[index] = (double)control.Left / parentWidth;
