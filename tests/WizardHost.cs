@@ -65,9 +65,17 @@ namespace BelneLia.APED.Controls64.Tests
 				}
 			};
 			timer.Start();
-			int result = launcher.LaunchElectrolyteWizard((char**)arguments[0], databanks.Split(' ').Length, (char**)arguments[1],
-				compounds.Split(' ').Length, (char*)arguments[2], (int*)arguments[3], (int*)arguments[4], (int*)arguments[5]);
-			timer.Dispose();
+			int result;
+			try
+			{
+				result = launcher.LaunchElectrolyteWizard((char**)arguments[0], databanks.Split(' ').Length, (char**)arguments[1],
+					compounds.Split(' ').Length, (char*)arguments[2], (int*)arguments[3], (int*)arguments[4], (int*)arguments[5]);
+			}
+			finally
+			{
+				// Stopped also when the launch throws, so that this timer cannot drive a later test's wizard.
+				timer.Dispose();
+			}
 			GC.KeepAlive(callbacks);
 			if (failure != null)
 			{
